@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace MaskRush
+{
+    internal class LevelGenerator : MonoBehaviour
+    {
+    }
+}

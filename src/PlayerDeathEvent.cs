@@ -1,0 +1,12 @@
+using System;
+
+namespace MaskRush
+{
+    /// <summary>
+    /// Carries no data; the type alone is the message.
+    /// </summary>
+    internal class PlayerDeathEvent : EventArgs
+    {
+        
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+namespace MaskRush
+{
+	/// <summary>
+	/// Enemy attack zone. While the player is inside, a jump press attacks instead of jumping.
+	/// </summary>
+	public class PlayerFightableGameObject : MonoBehaviour
+	{
+		public GameObject otherTrigger;
+
+		private PlayerControllerMono playerControllerMonoTemp;
+
+		private void OnTriggerEnter2D(Collider2D collision)
+		{
+			if (collision.TryGetComponent<PlayerControllerMono>(out var component))
+			{
+				component.currentFightTarget = this;
+			}
+		}
+
+		private void OnTriggerExit2D(Collider2D collision)
+		{
+			if (collision.TryGetComponent<PlayerControllerMono>(out var component))
+			{
+				// Clears the target unconditionally, even if the player is still inside another
+				// overlapping zone.
+				component.currentFightTarget = null;
+			}
+		}
+
+		public void TriggerAttack(PlayerControllerMono playerControllerMono)
+		{
+			Debug.Log("Killlllllllllllllllllll");
+			playerControllerMonoTemp = playerControllerMono;
+			// Needs an Animator two parents up, or this throws.
+			transform.parent.parent.GetComponent<Animator>().Play("FLy");
+			otherTrigger.SetActive(value: false);
+			// The controller that attacked destroys this 5 s later, so it must still exist then.
+			Invoke("DeleteMe", 5f);
+		}
+
+		public void DeleteMe()
+		{
+			playerControllerMonoTemp.OnOtherNeedToDestory(gameObject);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+namespace MaskRush
+{
+	public class PullBackPoint : MonoBehaviour
+	{
+		private void OnTriggerEnter2D(Collider2D collision)
+		{
+			if (collision.TryGetComponent<PlayerControllerMono>(out var component))
+			{
+				// The respawn point becomes this marker's position, not where the player touched
+				// it.
+				component.lastGroundPos = base.transform.position;
+			}
+		}
+	}
+}

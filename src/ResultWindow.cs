@@ -1,0 +1,43 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+namespace MaskRush
+{
+	internal class ResultWindow : MonoBehaviour
+	{
+		[SerializeField]
+		private Button buttonConfirm;
+
+		[SerializeField]
+		private TMP_Text textScore;
+
+		private AwaitableCompletionSource _acsConfirmEnterGame;
+
+		private void Awake()
+		{
+			buttonConfirm.onClick.AddListener(_OnButtonConfirmClick);
+		}
+
+		/// <summary>
+		/// Completes on the next confirm click. Calling again before then replaces the source, and
+		/// the earlier awaiter never completes.
+		/// </summary>
+		public async Awaitable WaitForConfirm(int score)
+		{
+			textScore.text = $"{score}m";
+			_acsConfirmEnterGame = new AwaitableCompletionSource();
+			await _acsConfirmEnterGame.Awaitable;
+		}
+
+		private void _OnButtonConfirmClick()
+		{
+			if (_acsConfirmEnterGame != null)
+			{
+				AwaitableCompletionSource awaitableCompletionSource = _acsConfirmEnterGame;
+				// Cleared before completing, so further clicks do nothing.
+				_acsConfirmEnterGame = null;
+				awaitableCompletionSource.SetResult();
+			}
+		}
+	}
+}
