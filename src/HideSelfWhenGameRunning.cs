@@ -3,13 +3,13 @@ using UnityEngine;
 namespace MaskRush
 {
     /// <summary>
-    /// Reads the build setting that controls hiding debug info.
+    /// Hides its object once the game runs when the build setting shouldHideDebugInfo is on.
     /// </summary>
     public class HideSelfWhenGameRunning : MonoBehaviour
     {
         private void Start()
         {
-            _ = Globals.Instance.BuildConfig.shouldHideDebugInfo;
+            gameObject.SetActive(!Globals.Instance.BuildConfig.shouldHideDebugInfo);
         }
     }
 }

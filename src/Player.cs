@@ -159,9 +159,9 @@ namespace MaskRush
             Health += regeneratedHealth;
         }
 
-        public void ToggleInvincible(bool invincible)
+        public void ToggleInvincible(bool enabled)
         {
-            IsInvincible = invincible;
+            IsInvincible = enabled;
         }
 
         public void SyncPosition(Vector3 position)
