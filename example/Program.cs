@@ -17,8 +17,7 @@ namespace Example
     {
         public const float FrameTime = 1f / 60f;
         public const string Help =
-            "Commands: wait <seconds> | press <Action> | click <Name> | hover <Name> | leave <Name> | show | quit\n" +
-            "Actions: " + "Jump, SwitchToNext, SwitchToPrev, SwitchToA, SwitchToB, SwitchToC";
+            "Commands: wait <seconds> | press <Action> | click <Name> | hover <Name> | leave <Name> | show | quit";
 
         public static Scene Scene { get; private set; }
 
@@ -27,6 +26,7 @@ namespace Example
             Console.OutputEncoding = Encoding.UTF8;
             Start();
             Console.WriteLine(Help);
+            Console.WriteLine("Actions: " + string.Join(", ", Scene.Actions));
             Console.Write(Run("show"));
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
@@ -66,7 +66,7 @@ namespace Example
             }
             if (words.Length < 2 || !new[] { "wait", "press", "click", "hover", "leave" }.Contains(words[0]))
             {
-                return $"Unknown command '{line.Trim()}'. {Help}\n";
+                return $"Unknown command '{line.Trim()}'; {Help}\n";
             }
             if (words[0] == "wait")
             {

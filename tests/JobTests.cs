@@ -54,7 +54,9 @@ namespace Tests
         [Fact]
         public void Job04_PresetLevel_MeetsTheAnchorAndCompletesPastTheLastJoint()
         {
-            Game.Round(build: Game.WithLevels(Game.Preset("Short", 10f)));
+            GameObject level = Game.Preset("Short", 10f);
+            level.transform.localPosition = new Vector3(-7f, 3f);
+            Game.Round(build: Game.WithLevels(level));
             var block = Game.Find("Short(Clone)").GetComponentInChildren<LevelBlock>();
             Assert.Equal(Game.Find("Anchor").transform.position, block.JointLeft.transform.position);
             Game.Until(() => Game.Find("ResultWindow(Clone)") != null);
@@ -283,6 +285,16 @@ namespace Tests
             UnityEngine.Object.FindFirstObjectByType<UnityEngine.Rendering.Volume>().profile.TryGet(out Bloom bloom);
             Assert.Equal((1f, 0.9f, 0.6f), (bloom.intensity.value, bloom.threshold.value, bloom.scatter.value));
             Assert.True(sky.IsInitialized());
+            sky.SetAutoTime(false);
+            sky.SetLight2DControl(false);
+            sky.SetTimeOfDay(1f);
+            Host.Wait(0.5f);
+            Assert.Equal((1f, 1.2f), (sky.timeOfDay, light.intensity));
+            sky.SetLight2DControl(true);
+            Assert.Equal(0.4f, light.intensity, 4);
+            material.SetFloat(Shader.PropertyToID("_EmissionIntensity"), 9f);
+            sky.ForceRefresh();
+            Assert.Equal(0.3f, material.GetFloat(Shader.PropertyToID("_EmissionIntensity")), 4);
         }
 
         [Fact]
