@@ -101,7 +101,6 @@ namespace UnityEngine
         }
 
         public bool TrySetResult() => Awaitable.TryComplete(null);
-        public bool TrySetException(Exception exception) => Awaitable.TryComplete(exception);
     }
 
     public class AwaitableCompletionSource<T>

@@ -94,6 +94,7 @@ namespace UnityEngine
                 Physics2D.Simulate(Time.fixedDeltaTime);
             }
             Time.deltaTime = deltaTime;
+            // Scripts created by the fixed steps start before their first Update.
             _StartNew();
             _Broadcast("Update");
             foreach (var entry in Scheduled.Where(s => s.time <= Time.time).ToList())
@@ -105,11 +106,12 @@ namespace UnityEngine
                 }
             }
             _Broadcast("LateUpdate");
-            foreach (GameObject go in PendingDestroy.ToList())
+            while (PendingDestroy.Count > 0)
             {
+                GameObject go = PendingDestroy[0];
+                PendingDestroy.RemoveAt(0);
                 _DestroyNow(go);
             }
-            PendingDestroy.Clear();
         }
 
         internal static void Schedule(Object owner, float delay, Action action) =>
@@ -219,19 +221,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void Destroy(Object obj)
-        {
-            if (obj is GameObject go)
-            {
-                PendingDestroy.Add(go);
-            }
-            else if (obj is Component component && component is not Transform)
-            {
-                Call(component, "OnDestroy");
-                component.destroyed = true;
-                component.gameObject.components.Remove(component);
-            }
-        }
+        /// <summary>GameObjects only: the scripts destroy no single component.</summary>
+        internal static void Destroy(Object obj) => PendingDestroy.Add((GameObject)obj);
 
         private static void _DestroyNow(GameObject go)
         {

@@ -44,18 +44,16 @@ namespace UnityEngine.InputSystem
             if (enabled)
             {
                 _performedFrame = Time.frameCount;
-                performed?.Invoke(new CallbackContext { action = this });
+                performed?.Invoke(new CallbackContext());
             }
         }
 
         public struct CallbackContext
         {
-            public InputAction action { get; internal set; }
         }
     }
 
     public class InputActionReference : ScriptableObject
     {
-        public InputAction action;
     }
 }

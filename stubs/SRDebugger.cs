@@ -33,31 +33,20 @@ namespace SRDebugger
     {
         public SortAttribute(int priority)
         {
-            Priority = priority;
         }
-
-        public int Priority { get; }
     }
 
     public class IncrementAttribute : Attribute
     {
         public IncrementAttribute(double increment)
         {
-            Increment = increment;
         }
-
-        public double Increment { get; }
     }
 
     public class NumberRangeAttribute : Attribute
     {
         public NumberRangeAttribute(double min, double max)
         {
-            Min = min;
-            Max = max;
         }
-
-        public double Min { get; }
-        public double Max { get; }
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
         public static Vector2 one => new(1f, 1f);
         public static Vector2 operator *(Vector2 v, float d) => new(v.x * d, v.y * d);
         public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0f);
-        public override string ToString() => $"({x:0.00}, {y:0.00})";
     }
 
     [Serializable]
@@ -37,7 +36,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero => new(0f, 0f, 0f);
         public static Vector3 one => new(1f, 1f, 1f);
         public static Vector3 up => new(0f, 1f, 0f);
         public static Vector3 down => new(0f, -1f, 0f);
@@ -55,8 +53,6 @@ namespace UnityEngine
             Vector3 d = a - b;
             return MathF.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
         }
-
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     [Serializable]
