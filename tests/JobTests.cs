@@ -14,8 +14,6 @@ namespace Tests
     /// <summary>One test a job of ../shared/JOBS.md, started the way a player starts it.</summary>
     public class JobTests
     {
-        private static string Text(string name) => Game.Find(name).GetComponent<TMP_Text>().text;
-
         [Fact]
         public void Job01_Start_SetsUpGlobalsAndOptionsAndShowsTheTitle()
         {
@@ -94,6 +92,7 @@ namespace Tests
             float vy = body.linearVelocityY;
             Host.Run("press Jump");
             Assert.True(body.linearVelocityY < vy, "no double jump inside the window");
+            // The buffered press is retried once the window has passed: the speed rises again.
             Game.Until(() => vy < (vy = body.linearVelocityY), 0.5f);
             var animator = Game.Controller.GetComponent<Animator>();
             Game.Until(() => !animator.GetBool("isAir"), 3f);
@@ -196,7 +195,7 @@ namespace Tests
             Game.Until(() => Game.Player.Health == 90);
             Engine.Step(Host.FrameTime);
             Assert.Equal(0.9f, Game.Find("Health").GetComponent<Image>().fillAmount, 3);
-            Assert.InRange(int.Parse(Text("Score").TrimEnd('m')), (int)Game.X - 1, (int)Game.X);
+            Assert.InRange(int.Parse(Game.Find("Score").GetComponent<TMP_Text>().text.TrimEnd('m')), (int)Game.X - 1, (int)Game.X);
             Host.Run("press SwitchToB");
             Assert.True(Game.Find("MaskC").activeSelf);
             Assert.True(Game.Find("MaskB").transform.GetChild(0).gameObject.activeSelf);
