@@ -229,6 +229,7 @@ namespace Example
             GameObject up = Block("StepUp", Engine.Prefabs, 0f, 8f, 1f, (0f, 4f, 0f), (4f, 8f, 1f));
             GameObject down = Block("StepDown", Engine.Prefabs, 0f, 8f, -1f, (0f, 4f, 0f), (4f, 8f, -1f));
             GameObject gap = Block("Gap", Engine.Prefabs, 0f, 10f, 0f, (0f, 4f, 0f), (6.5f, 10f, 0f));
+            PullBack(gap.transform, 1f);
             GameObject level = Prefab("Endless");
             level.AddComponent<ComposedLevel>()
                 .Set("warmupBlockPrefabs", new List<GameObject> { flat })
