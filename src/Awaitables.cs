@@ -36,14 +36,17 @@ namespace MaskRush
         }
 
         /// <summary>
-        /// A failure counts as finishing, as in Task.WhenAny; it is logged since nothing else
-        /// observes it.
+        /// A failure or a cancellation counts as finishing, as in Task.WhenAny; a failure is logged
+        /// since nothing else observes it.
         /// </summary>
         private static async void _CompleteWhenDone(Awaitable awaitable, AwaitableCompletionSource acs)
         {
             try
             {
                 await awaitable;
+            }
+            catch (OperationCanceledException)
+            {
             }
             catch (Exception e)
             {

@@ -67,9 +67,9 @@ namespace MaskRush
         
         private void _SwitchCamp(PlayerCamp camp)
         {
-            // A repeated camp is ignored, so OnAdded and OnRemoved never run twice in a row for
-            // the same camp.
-            if (currentCamp == camp)
+            // A repeated camp is ignored once its behaviour is in place, so OnAdded and OnRemoved
+            // never run twice in a row for the same camp.
+            if (currentCamp == camp && _currentBehavior != null)
                 return;
             
             // The old behaviour is removed before the new one is chosen and added.

@@ -26,11 +26,14 @@ namespace MaskRush
                     // ui flow
                     var hasTutorial = await uiFlow.AsyncConfirmEnterGameAndCheckHasTutorial(destroyCancellationToken);
                     await _TransitFromMenuToGame(destroyCancellationToken);
-                    var taskPlayGame = _AsyncPlayGame(hasTutorial, destroyCancellationToken);
-                    var taskAbortGame = uiFlow.AsyncConfirmAbortGame(destroyCancellationToken);
+                    using var roundCancellation =
+                        System.Threading.CancellationTokenSource.CreateLinkedTokenSource(destroyCancellationToken);
+                    var taskPlayGame = _AsyncPlayGame(hasTutorial, roundCancellation.Token);
+                    var taskAbortGame = uiFlow.AsyncConfirmAbortGame(roundCancellation.Token);
                     // The round ends when either playing through to the result or the abort
-                    // confirmation finishes first.
+                    // confirmation finishes first; the other is then cancelled.
                     await Awaitables.WhenAny(new[] { taskPlayGame, taskAbortGame });
+                    roundCancellation.Cancel();
                     await _TransitFromGameToMenu(destroyCancellationToken);
                 }
             }

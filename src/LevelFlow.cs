@@ -41,7 +41,7 @@ namespace MaskRush
 
         public async Awaitable AsyncPlayLevels(bool hasTutorial, CancellationToken cancellationToken)
         {
-            _cancellationTokenSource = new CancellationTokenSource();
+            _cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
             if (!hasTutorial)
             {
                 _LeaveOutTutorial();
@@ -69,9 +69,10 @@ namespace MaskRush
                     }
                 }, _cancellationTokenSource.Token);
                 // A false result means the run was cancelled, e.g. by player death, and no more
-                // levels are played.
+                // levels are played; a cancelled caller's token throws.
                 if (!completed)
                 {
+                    cancellationToken.ThrowIfCancellationRequested();
                     return;
                 }
             }
@@ -80,7 +81,7 @@ namespace MaskRush
         }
 
         /// <summary>
-        /// Death cancels the current level's wait, which ends the loop.
+        /// Death, like the caller's token, cancels the current level's wait, which ends the loop.
         /// </summary>
         private void _OnPlayerDeath(PlayerDeathEvent playerDeathEvent)
         {

@@ -117,17 +117,18 @@ namespace MaskRush
 		private void Update()
 		{
 			playerInstance.player.SyncPosition(base.transform.position);
-			// A press that could not act leaves this positive. Once it counts past zero, the press
-			// is retried every frame until JumpAction resets it to 0.
+			// A press that could not act leaves this positive. Until it counts past zero, the press
+			// is retried every frame, unless JumpAction or an attack resets it to 0.
 			if (_jumpPreInputField > 0f)
 			{
 				_jumpPreInputField -= Time.deltaTime;
 			}
-			if (_jumpPreInputField < 0f)
+			if (_jumpPreInputField > 0f)
 			{
 				if (currentFightTarget != null)
 				{
 					currentFightTarget.TriggerAttack(this);
+					_jumpPreInputField = 0f;
 					return;
 				}
 				if (!_inAir)
@@ -157,19 +158,19 @@ namespace MaskRush
 		public void OnSwitchToA(InputAction.CallbackContext callbackContext)
 		{
 			playerInstance.player.TrySwitchCamp(PlayerCamp.CampA);
-			thisAnimator.SetInteger("camp", 1);
+			thisAnimator.SetInteger("camp", (int)playerInstance.player.Camp);
 		}
 
 		public void OnSwitchToB(InputAction.CallbackContext callbackContext)
 		{
 			playerInstance.player.TrySwitchCamp(PlayerCamp.CampB);
-			thisAnimator.SetInteger("camp", 2);
+			thisAnimator.SetInteger("camp", (int)playerInstance.player.Camp);
 		}
 
 		public void OnSwitchToC(InputAction.CallbackContext callbackContext)
 		{
 			playerInstance.player.TrySwitchCamp(PlayerCamp.CampC);
-			thisAnimator.SetInteger("camp", 3);
+			thisAnimator.SetInteger("camp", (int)playerInstance.player.Camp);
 		}
 
 		public void OnSwitchToNext(InputAction.CallbackContext callbackContext)
@@ -214,6 +215,7 @@ namespace MaskRush
 			if (currentFightTarget != null)
 			{
 				currentFightTarget.TriggerAttack(this);
+				_jumpPreInputField = 0f;
 			}
 			else if (!_inAir)
 			{

@@ -20,10 +20,10 @@ namespace MaskRush
 
 		private void OnTriggerExit2D(Collider2D collision)
 		{
-			if (collision.TryGetComponent<PlayerControllerMono>(out var component))
+			// Clears the target only if it is this zone, so leaving one of two overlapping zones
+			// keeps the other.
+			if (collision.TryGetComponent<PlayerControllerMono>(out var component) && component.currentFightTarget == this)
 			{
-				// Clears the target unconditionally, even if the player is still inside another
-				// overlapping zone.
 				component.currentFightTarget = null;
 			}
 		}

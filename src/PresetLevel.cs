@@ -35,6 +35,7 @@ namespace MaskRush
             {
                 _cancellationToken = null;
                 _isFinished = true;
+                _prepareNextHandler = null;
                 _completionSource?.SetResult(false);
                 _completionSource = null;
             }
@@ -59,6 +60,7 @@ namespace MaskRush
             {
                 _isFinished = true;
                 _completionSource?.SetResult(true);
+                _completionSource = null;
             }
         }
 

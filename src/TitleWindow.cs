@@ -16,23 +16,26 @@ namespace MaskRush
 		}
 
 		/// <summary>
-		/// Completes on the first start click after this call.
+		/// Completes on the first start click after this call, or is cancelled by the token.
 		/// </summary>
 		public async Awaitable WaitForStart(CancellationToken cancellationToken)
 		{
-			_acsConfirmEnterGame = new AwaitableCompletionSource();
-			await _acsConfirmEnterGame.Awaitable;
+			AwaitableCompletionSource acs = _acsConfirmEnterGame = new AwaitableCompletionSource();
+			using (cancellationToken.Register(() => acs.TrySetCanceled()))
+			{
+				await acs.Awaitable;
+			}
 		}
 
 		private void _OnButtonStartClick()
 		{
-			// Cleared before completing, so clicks with no pending wait, or repeated clicks, do
-			// nothing.
+			// Cleared before completing, so clicks with no pending wait, a cancelled one, or
+			// repeated clicks, do nothing.
 			if (_acsConfirmEnterGame != null)
 			{
 				AwaitableCompletionSource awaitableCompletionSource = _acsConfirmEnterGame;
 				_acsConfirmEnterGame = null;
-				awaitableCompletionSource.SetResult();
+				awaitableCompletionSource.TrySetResult();
 			}
 		}
 	}

@@ -63,25 +63,28 @@ namespace MaskRush
         }
 
         /// <summary>
-        /// Completes only when a UIAbortGameEvent arrives; the token is not observed, so this
-        /// cannot be cancelled.
+        /// Completes when a UIAbortGameEvent arrives, or is cancelled by the token.
         /// </summary>
         public async Awaitable AsyncConfirmAbortGame(CancellationToken cancellationToken)
         {
             Debug.Log("AsyncConfirmAbortGame");
             // Each call replaces the pending source, so only the most recent waiter is resumed by
             // the event.
-            _acsConfirmAbortGame = new AwaitableCompletionSource();
-            await _acsConfirmAbortGame.Awaitable;
+            var acs = _acsConfirmAbortGame = new AwaitableCompletionSource();
+            using (cancellationToken.Register(() => acs.TrySetCanceled()))
+            {
+                await acs.Awaitable;
+            }
         }
 
         private void _OnUIAbortGame(UIAbortGameEvent obj)
         {
-            // The field is cleared before SetResult so code resumed by the result can start a new
-            // wait without it being nulled afterwards.
+            // The field is cleared before TrySetResult so code resumed by the result can start a new
+            // wait without it being nulled afterwards. With no wait pending, or a cancelled one, the
+            // event does nothing.
             var acs = _acsConfirmAbortGame;
             _acsConfirmAbortGame = null;
-            acs.SetResult();
+            acs?.TrySetResult();
         }
 
         public async Awaitable TransitFromGameToMenu(CancellationToken cancellationToken)
@@ -96,7 +99,11 @@ namespace MaskRush
         {
             GameObject windowGO = Instantiate(resultWindowPrefab, uiRoot);
             ResultWindow result = windowGO.GetComponent<ResultWindow>();
-            await result.WaitForConfirm(score);
+            // A cancelled round closes the window, and this wait is left behind with it.
+            using (cancellationToken.Register(() => Destroy(windowGO)))
+            {
+                await result.WaitForConfirm(score);
+            }
             Destroy(windowGO);
         }
     }

@@ -101,6 +101,7 @@ namespace UnityEngine
         }
 
         public bool TrySetResult() => Awaitable.TryComplete(null);
+        public bool TrySetCanceled() => Awaitable.TryComplete(new OperationCanceledException());
     }
 
     public class AwaitableCompletionSource<T>

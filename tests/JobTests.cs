@@ -1,6 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Threading;
 using Example;
 using MaskRush;
+using MaskRush.LevelBehaviors;
 using SRDebugger.Internal;
 using SRF.Service;
 using TMPro;
@@ -47,6 +51,14 @@ namespace Tests
             Assert.InRange(Game.X, 30f, 30.1f);
             var first = Game.Find("Endless(Clone)").GetComponentInChildren<LevelBlock>();
             Assert.Equal(new Vector3(50f, 0f), first.JointLeft.transform.position);
+            // The caller's token cancels the levels too.
+            GameObject root = Game.SmallScene();
+            var flow = UnityEngine.Object.Instantiate(Scene.LevelFlow(Game.Preset("Only", 10f)), root.transform);
+            var cancellation = new CancellationTokenSource();
+            Awaitable play = flow.GetComponent<LevelFlow>().AsyncPlayLevels(true, cancellation.Token);
+            cancellation.Cancel();
+            Engine.Step(Host.FrameTime);
+            Assert.Throws<OperationCanceledException>(() => play.GetAwaiter().GetResult());
         }
 
         [Fact]
@@ -89,13 +101,18 @@ namespace Tests
             Assert.Equal(5f, body.linearVelocityX);
             Host.Run("press Jump");
             Game.Until(() => body.linearVelocityY > 6f, 0.1f);
+            Host.Wait(0.1f);
             float vy = body.linearVelocityY;
             Host.Run("press Jump");
             Assert.True(body.linearVelocityY < vy, "no double jump inside the window");
             // The buffered press is retried once the window has passed: the speed rises again.
-            Game.Until(() => vy < (vy = body.linearVelocityY), 0.5f);
+            Game.Until(() => vy < (vy = body.linearVelocityY), 0.2f);
+            // A press with no jump left expires before the landing: the player stays down.
+            Host.Run("press Jump");
             var animator = Game.Controller.GetComponent<Animator>();
-            Game.Until(() => !animator.GetBool("isAir"), 3f);
+            Game.Until(() => Game.Controller.transform.position.y < 0.6f, 3f);
+            Host.Wait(0.2f);
+            Assert.False(animator.GetBool("isAir"));
             Assert.Equal(0.5f, Game.Controller.transform.position.y, 2);
             Transform camera = Camera.main.transform;
             Assert.Equal(Game.X + 4f, camera.position.x, 3);
@@ -112,8 +129,16 @@ namespace Tests
             var logs = Game.Logs();
             Game.Round();
             Assert.True(Game.Find("SignA").activeSelf);
+            // An object whose saved camp is the player's already still takes that camp's behaviour.
+            GameObject sign = Scene.Node("SignD", Game.Find("Levels").transform);
+            sign.SetActive(false);
+            Scene.Node("Totem", sign.transform.parent).AddComponent<CampAwareObject>().Set("currentCamp", PlayerCamp.CampA)
+                .Set("behaviorCampA", new LevelShowActionBehavior().Set("showTargets", new List<GameObject> { sign }));
+            Engine.Step(Host.FrameTime);
+            Assert.True(sign.activeSelf);
             Host.Run("press SwitchToC");
             Assert.Equal(PlayerCamp.CampA, Game.Player.Camp);
+            Assert.Equal(1, Game.Controller.GetComponent<Animator>().GetInteger("camp"));
             Game.Until(() => Game.X > 2.1f);
             Host.Run("press SwitchToC");
             Assert.Equal(3, Game.Controller.GetComponent<Animator>().GetInteger("camp"));
@@ -145,6 +170,7 @@ namespace Tests
         [Fact]
         public void Job09_Enemies_AJumpPressInTheZoneAttacks()
         {
+            var logs = Game.Logs();
             Game.Round();
             Game.JumpTheGap();
             Game.Until(() => Game.Controller.currentFightTarget != null);
@@ -159,6 +185,15 @@ namespace Tests
             Host.Wait(0.2f);
             Assert.Null(Game.Find("AttackZone"));
             Assert.True(Game.Player.Health >= health);
+            Assert.Single(logs.FindAll(l => l.StartsWith("Kill")));
+            // A press buffered in the air attacks once, on reaching the zone.
+            Game.Round();
+            Game.JumpTheGap();
+            Game.Until(() => Game.X > 37.6f);
+            Host.Run("press Jump");
+            Host.Run("press Jump");
+            Host.Wait(0.3f);
+            Assert.Equal(2, logs.FindAll(l => l.StartsWith("Kill")).Count);
         }
 
         [Fact]
@@ -216,11 +251,24 @@ namespace Tests
             Host.Run("click Resume");
             Assert.Equal(1f, Time.timeScale);
             Host.Run("click Pause");
+            Host.Run("click Pause");
             Host.Run("click Abort");
             Assert.Equal(1f, Time.timeScale);
             Assert.NotNull(Game.Find("TitleWindow(Clone)"));
             Assert.Null(Game.Find("HudWindow(Clone)"));
             Assert.Null(Game.Find("LevelFlow(Clone)"));
+            // The second pause window's Abort has no round left to end.
+            Host.Run("click Abort");
+            Assert.NotNull(Game.Find("TitleWindow(Clone)"));
+            // An abort while the result shows ends the round, the result window with it.
+            Host.Run("click Start");
+            Host.Run("click WithTutorial");
+            Game.Player.TryDealFallDamage(100);
+            Host.Run("click Pause");
+            Assert.NotNull(Game.Find("ResultWindow(Clone)"));
+            Host.Run("click Abort");
+            Assert.Null(Game.Find("ResultWindow(Clone)"));
+            Assert.NotNull(Game.Find("TitleWindow(Clone)"));
         }
 
         [Fact]
