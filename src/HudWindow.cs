@@ -51,7 +51,7 @@ namespace MaskRush
 		private void _OnButtonPauseClick()
 		{
 			// Opened as a sibling of the HUD. The pause window stops time itself.
-			Object.Instantiate(pauseWindowPrefab, base.transform.parent);
+			Instantiate(pauseWindowPrefab, transform.parent);
 		}
 
 		private void _RefreshMasks()

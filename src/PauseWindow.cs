@@ -36,12 +36,12 @@ namespace MaskRush
 
 		private void _OnButtonResumeClick()
 		{
-			Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 
 		private void _OnButtonAbortClick()
 		{
-			Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 			Globals.Instance.Events.Broadcast<UIAbortGameEvent>(null);
 		}
 	}

@@ -71,14 +71,14 @@ namespace MaskRush
 			}
 			// Snaps the camera to the player so the damped height follow does not sweep in from
 			// the camera's scene position.
-			cameraForPlayer.transform.position = base.transform.position;
+			cameraForPlayer.transform.position = transform.position;
 			if (rigidbodyPlayer == null)
 			{
-				rigidbodyPlayer = base.GetComponent<Rigidbody2D>();
+				rigidbodyPlayer = GetComponent<Rigidbody2D>();
 			}
 			if (playerInstance == null)
 			{
-				playerInstance = base.GetComponent<PlayerInstance>();
+				playerInstance = GetComponent<PlayerInstance>();
 			}
 			if (thisAnimator == null)
 			{
@@ -98,7 +98,7 @@ namespace MaskRush
 			Globals.Instance.Input.ActionSwitchToNext.performed += OnSwitchToNext;
 			Globals.Instance.Input.ActionSwitchToPrev.performed += OnSwitchToPrev;
 			// The respawn point is the spawn position until a PullBackPoint is entered.
-			lastGroundPos = base.transform.position;
+			lastGroundPos = transform.position;
 		}
 
 		private void OnDestroy()
@@ -116,7 +116,7 @@ namespace MaskRush
 
 		private void Update()
 		{
-			playerInstance.player.SyncPosition(base.transform.position);
+			playerInstance.player.SyncPosition(transform.position);
 			// A press that could not act leaves this positive. Until it counts past zero, the press
 			// is retried every frame, unless JumpAction or an attack resets it to 0.
 			if (_jumpPreInputField > 0f)
@@ -206,7 +206,7 @@ namespace MaskRush
 		{
 			_isFelling = false;
 			rigidbodyPlayer.transform.position = lastGroundPos;
-			cameraForPlayer.transform.position = base.transform.position;
+			cameraForPlayer.transform.position = transform.position;
 		}
 
 		public void OnJump(InputAction.CallbackContext callbackContext)
@@ -246,7 +246,7 @@ namespace MaskRush
 		private void LateUpdate()
 		{
 			// The camera sits 10 back on z, 4 ahead on x (minus left) and 1 up on y (minus down).
-			Vector3 position = base.transform.position + Vector3.back * 10f - Vector3.left * 4f - Vector3.down * 1f;
+			Vector3 position = transform.position + Vector3.back * 10f - Vector3.left * 4f - Vector3.down * 1f;
 			// Only height is damped, so x tracks exactly at any run speed. At Damping 5 and 60
 			// fps, each frame closes about 8% of the gap.
 			position = new Vector3(position.x, Mathf.Lerp(cameraForPlayer.transform.position.y, position.y, Time.deltaTime * Damping), position.z);
@@ -258,7 +258,7 @@ namespace MaskRush
 			// Overwritten every physics step, so no force or collision can change the run speed.
 			rigidbodyPlayer.linearVelocityX = runningSpeed;
 			// Fall damage of 40 lands once per fall. _isFelling blocks repeats until OnFell_Next.
-			if (base.transform.position.y < -3f && !_isFelling)
+			if (transform.position.y < -3f && !_isFelling)
 			{
 				playerInstance.player.TryDealFallDamage(40);
 				_isFelling = true;
@@ -266,11 +266,11 @@ namespace MaskRush
 			// The marker is shown only while an enemy is in attack range.
 			if (currentFightTarget != null)
 			{
-				rendererSpace.gameObject.SetActive(value: true);
+				rendererSpace.gameObject.SetActive(true);
 			}
 			else
 			{
-				rendererSpace.gameObject.SetActive(value: false);
+				rendererSpace.gameObject.SetActive(false);
 			}
 		}
 

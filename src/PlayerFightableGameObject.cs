@@ -34,7 +34,7 @@ namespace MaskRush
 			playerControllerMonoTemp = playerControllerMono;
 			// Needs an Animator two parents up, or this throws.
 			transform.parent.parent.GetComponent<Animator>().Play("FLy");
-			otherTrigger.SetActive(value: false);
+			otherTrigger.SetActive(false);
 			// The controller that attacked destroys this 5 s later, so it must still exist then.
 			Invoke("DeleteMe", 5f);
 		}

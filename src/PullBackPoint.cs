@@ -9,7 +9,7 @@ namespace MaskRush
 			{
 				// The respawn point becomes this marker's position, not where the player touched
 				// it.
-				component.lastGroundPos = base.transform.position;
+				component.lastGroundPos = transform.position;
 			}
 		}
 	}
