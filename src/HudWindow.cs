@@ -69,8 +69,7 @@ namespace MaskRush
 			int health = Globals.Instance.Player.Health;
 			int maxHealth = Globals.Instance.PlayerConfig.maxHealth;
 			// Maps health to 0..1 for the fill. For example, 60 of 100 gives 0.6.
-			float fillAmount = (float)health * 1f / (float)maxHealth;
-			this.health.fillAmount = fillAmount;
+			this.health.fillAmount = (float)health / maxHealth;
 		}
 
 		private void _RefreshScore()

@@ -125,7 +125,7 @@ namespace MaskRush
 
         private void OnDrawGizmos()
         {
-            Gizmos.color = new Color(1f, 0f, 0f, 1f);
+            Gizmos.color = Color.red;
             Gizmos.DrawRay(levelStartingAnchor.position + minRelativeY * Vector3.up, Vector3.right * 1000f);
             Gizmos.DrawRay(levelStartingAnchor.position + maxRelativeY * Vector3.up, Vector3.right * 1000f);
         }

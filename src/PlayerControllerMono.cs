@@ -150,9 +150,9 @@ namespace MaskRush
 			}
 		}
 
-		public void OnOtherNeedToDestory(GameObject gameObject)
+		public void OnOtherNeedToDestory(GameObject other)
 		{
-			Object.Destroy(gameObject.gameObject);
+			Destroy(other);
 		}
 
 		public void OnSwitchToA(InputAction.CallbackContext callbackContext)

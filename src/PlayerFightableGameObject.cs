@@ -12,9 +12,9 @@ namespace MaskRush
 
 		private void OnTriggerEnter2D(Collider2D collision)
 		{
-			if (collision.TryGetComponent<PlayerControllerMono>(out var component))
+			if (collision.TryGetComponent<PlayerControllerMono>(out var playerController))
 			{
-				component.currentFightTarget = this;
+				playerController.currentFightTarget = this;
 			}
 		}
 
@@ -22,9 +22,9 @@ namespace MaskRush
 		{
 			// Clears the target only if it is this zone, so leaving one of two overlapping zones
 			// keeps the other.
-			if (collision.TryGetComponent<PlayerControllerMono>(out var component) && component.currentFightTarget == this)
+			if (collision.TryGetComponent<PlayerControllerMono>(out var playerController) && playerController.currentFightTarget == this)
 			{
-				component.currentFightTarget = null;
+				playerController.currentFightTarget = null;
 			}
 		}
 

@@ -35,13 +35,13 @@ namespace MaskRush
 			_regenerated += Time.deltaTime * Globals.Instance.PlayerConfig.regenerateHealthRate;
 			if (_regenerated >= 1f)
 			{
-				int num = (int)_regenerated;
-				_regenerated -= num;
-				Globals.Instance.Player.Regenerate(num);
+				int wholePoints = (int)_regenerated;
+				_regenerated -= wholePoints;
+				Globals.Instance.Player.Regenerate(wholePoints);
 			}
 		}
 
-		private void _OnPlayerHurt(PlayerHurtEvent d)
+		private void _OnPlayerHurt(PlayerHurtEvent playerHurtEvent)
 		{
 			_StopTemporarily(Globals.Instance.PlayerConfig.hurtStopRegenDuration);
 		}

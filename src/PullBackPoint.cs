@@ -5,11 +5,11 @@ namespace MaskRush
 	{
 		private void OnTriggerEnter2D(Collider2D collision)
 		{
-			if (collision.TryGetComponent<PlayerControllerMono>(out var component))
+			if (collision.TryGetComponent<PlayerControllerMono>(out var playerController))
 			{
 				// The respawn point becomes this marker's position, not where the player touched
 				// it.
-				component.lastGroundPos = transform.position;
+				playerController.lastGroundPos = transform.position;
 			}
 		}
 	}

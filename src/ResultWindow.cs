@@ -11,7 +11,7 @@ namespace MaskRush
 		[SerializeField]
 		private TMP_Text textScore;
 
-		private AwaitableCompletionSource _acsConfirmEnterGame;
+		private AwaitableCompletionSource _acsConfirmResult;
 
 		private void Awake()
 		{
@@ -25,18 +25,18 @@ namespace MaskRush
 		public async Awaitable WaitForConfirm(int score)
 		{
 			textScore.text = $"{score}m";
-			_acsConfirmEnterGame = new AwaitableCompletionSource();
-			await _acsConfirmEnterGame.Awaitable;
+			_acsConfirmResult = new AwaitableCompletionSource();
+			await _acsConfirmResult.Awaitable;
 		}
 
 		private void _OnButtonConfirmClick()
 		{
-			if (_acsConfirmEnterGame != null)
+			if (_acsConfirmResult != null)
 			{
-				AwaitableCompletionSource awaitableCompletionSource = _acsConfirmEnterGame;
+				AwaitableCompletionSource acs = _acsConfirmResult;
 				// Cleared before completing, so further clicks do nothing.
-				_acsConfirmEnterGame = null;
-				awaitableCompletionSource.SetResult();
+				_acsConfirmResult = null;
+				acs.SetResult();
 			}
 		}
 	}

@@ -43,9 +43,9 @@ namespace MaskRush
 			// Clicks with no pending wait do nothing. Only the first click counts.
 			if (_acsConfirmEnterGame != null)
 			{
-				AwaitableCompletionSource<bool> awaitableCompletionSource = _acsConfirmEnterGame;
+				AwaitableCompletionSource<bool> acs = _acsConfirmEnterGame;
 				_acsConfirmEnterGame = null;
-				awaitableCompletionSource.SetResult(hasTutorial);
+				acs.SetResult(hasTutorial);
 			}
 		}
 	}

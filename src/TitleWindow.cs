@@ -33,9 +33,9 @@ namespace MaskRush
 			// repeated clicks, do nothing.
 			if (_acsConfirmEnterGame != null)
 			{
-				AwaitableCompletionSource awaitableCompletionSource = _acsConfirmEnterGame;
+				AwaitableCompletionSource acs = _acsConfirmEnterGame;
 				_acsConfirmEnterGame = null;
-				awaitableCompletionSource.TrySetResult();
+				acs.TrySetResult();
 			}
 		}
 	}

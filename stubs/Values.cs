@@ -83,6 +83,7 @@ namespace UnityEngine
         }
 
         public static Color white => new(1f, 1f, 1f);
+        public static Color red => new(1f, 0f, 0f);
 
         public static Color Lerp(Color a, Color b, float t)
         {
